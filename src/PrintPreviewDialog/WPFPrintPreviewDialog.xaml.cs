@@ -292,7 +292,7 @@ namespace SellaVia.WPF.Controlls.PrintPreviewDialog
 
         private void MiniPagesSplitter_DragDelta(object sender, DragDeltaEventArgs e)
         {
-            MiniPageListBox.Width += e.HorizontalChange;
+            MiniPageListBox.Width = Math.Max(0, MiniPageListBox.Width + e.HorizontalChange);
         }
 
         /// <summary>
@@ -380,8 +380,9 @@ namespace SellaVia.WPF.Controlls.PrintPreviewDialog
         }
         
         /// <summary>
-        /// The span is in seconds; 0.1 gives 100 ms. The list width moves between 0 and 150, and
-        /// HoldEnd keeps the final width after the animation ends.
+        /// The span is in seconds; 0.1 gives 100 ms. The list width moves between 0 and 150. The
+        /// final width is set as the local value, which shows once the animation stops, so the
+        /// splitter can still change it.
         /// </summary>
         private void DoSlide(double span)
         {
@@ -401,7 +402,8 @@ namespace SellaVia.WPF.Controlls.PrintPreviewDialog
             da.Duration = new Duration(new TimeSpan(0, 0, 0, 0, (int)(span * 1000)));
             da.From = from;
             da.To = to;
-            da.FillBehavior = FillBehavior.HoldEnd;
+            da.FillBehavior = FillBehavior.Stop;
+            MiniPageListBox.Width = to;
 
             // When the panel is closed, only the rotated button shows. When it is open, only the
             // header shows.
