@@ -9,8 +9,9 @@ using System.Windows.Interactivity;
 namespace SellaVia.WPF.Controlls.Behaviors
 {
     /// <summary>
-    /// Sorts the ItemsSource default view by the clicked GridView column header. A repeated click
-    /// on the same header flips the direction; a click on a different header starts ascending.
+    /// Sorts the ItemsSource default view, or the Items when no ItemsSource is set, by the clicked
+    /// GridView column header. A repeated click on the same header flips the direction; a click on
+    /// a different header starts ascending.
     /// </summary>
     public class ItemsControlSortBehavior : Behavior<ItemsControl>
     {
@@ -78,7 +79,7 @@ namespace SellaVia.WPF.Controlls.Behaviors
                     else
                         header = clickedElement.Column.Header as string;
 
-                    this.Sort(this.AssociatedObject.ItemsSource, header, direction);
+                    this.Sort(this.AssociatedObject.ItemsSource ?? this.AssociatedObject.Items, header, direction);
                     // Sort state is recorded only after Sort returns, so a throwing sort leaves
                     // the previous header and direction in place.
                     LastHeader = clickedElement;
