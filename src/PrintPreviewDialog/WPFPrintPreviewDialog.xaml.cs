@@ -454,6 +454,7 @@ namespace SellaVia.WPF.Controlls.PrintPreviewDialog
                 for (int i = 0; i <= ppi.GetUpperBound(0); i++)
                 {
                     printPreviewViewModel.MiniPageImages.Add(GetMiniPageImage(ppi[i].Image, ppi[i].PhysicalSize));
+                    ppi[i].Image.Dispose();
                 }
                 isPrintControllerPrinting = false;
             }
@@ -473,16 +474,24 @@ namespace SellaVia.WPF.Controlls.PrintPreviewDialog
 
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
             g.DrawImage(img, new System.Drawing.Rectangle(0, 0, w, h));
+            g.Dispose();
 
             System.Windows.Controls.Image image = new System.Windows.Controls.Image();
             // Stretch.None shows the thumbnail at its pixel size.
             image.Stretch = Stretch.None;
-            image.Source = X.Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(),
+            IntPtr hBitmap = bitmap.GetHbitmap();
+            bitmap.Dispose();
+            image.Source = X.Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
                 IntPtr.Zero,
                 System.Windows.Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
+            // The BitmapSource holds a copy of the pixels, so the GDI bitmap is deleted here.
+            DeleteObject(hBitmap);
             return image;
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         #region MiniPageの滑鼠
 
