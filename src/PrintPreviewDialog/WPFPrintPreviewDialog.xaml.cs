@@ -15,7 +15,7 @@ using System.Windows.Media.Animation;
 using System.Diagnostics;
 
 using WinForms = System.Windows.Forms;
-using X = System.Windows.Interop;
+using Interop = System.Windows.Interop;
 
 namespace SellaVia.WPF.Controlls.PrintPreviewDialog
 {
@@ -481,7 +481,7 @@ namespace SellaVia.WPF.Controlls.PrintPreviewDialog
             image.Stretch = Stretch.None;
             IntPtr hBitmap = bitmap.GetHbitmap();
             bitmap.Dispose();
-            image.Source = X.Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
+            image.Source = Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
                 IntPtr.Zero,
                 System.Windows.Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
