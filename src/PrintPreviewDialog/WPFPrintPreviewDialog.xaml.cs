@@ -526,7 +526,7 @@ namespace SellaVia.WPF.Controlls.PrintPreviewDialog
                     }
                     else
                     {
-                        value = Math.Min(5, value + movePixel / 100f); ;
+                        value = Math.Min(5, value + movePixel / 100f);
                     }
                     // The "0 %" format multiplies by 100, so 1.25 becomes "125 %", the form that
                     // ConvertBack parses.
